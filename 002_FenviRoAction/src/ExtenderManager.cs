@@ -1,0 +1,43 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+namespace FenviRo.Action
+{
+	/// <summary>
+	/// Maps control types to the extender that pushes action state onto that control type.
+	/// </summary>
+	public class ExtenderManager
+	{
+		private static Hashtable ActionExtenders=new Hashtable (5);
+
+		private ExtenderManager() 
+		{
+			// Built-in extenders are registered on first lookup, through the lazily created
+			// singleton.
+			RegisterExtender (typeof(System.Windows.Forms.Button),new ButtonExtender ());
+			RegisterExtender (typeof(System.Windows.Forms.MenuItem),new MenuItemExtender ());
+			RegisterExtender (typeof(System.Windows.Forms.ToolBarButton),new ToolbarButtonExtender ());
+		}
+
+        internal static ActionExtender GetActionExtender(object extendee)
+        {
+            if (_Manager == null) _Manager = new ExtenderManager();
+
+			// Lookup is by exact runtime type, so subclasses of Button and the others get no
+			// extender unless registered.
+			Object extender=ActionExtenders [extendee.GetType() ];
+
+			if (extender ==null) return null;
+
+			return extender as ActionExtender;
+		}
+
+		public static void RegisterExtender(System.Type ctrlType,ActionExtender extender)
+		{
+			// Hashtable.Add throws if the type is already registered.
+			ActionExtenders.Add (ctrlType,extender);
+		}
+		static private ExtenderManager _Manager;
+	}
+}
