@@ -1,9 +1,160 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Drawing.Design;
+using FenviRo.Action.Design;
 
 namespace FenviRo.Action
 {
+	//******************************* ActionList *******************************
+	/// <summary>
+	/// Holds actions and gives every control type that has an extender an "Action" property;
+	/// while the program runs, a timer updates all its actions.
+	/// </summary>
+	[ProvideProperty("Action", typeof(Component)), Designer(typeof(ActionDesigner))]
+	public class ActionList : Component, IExtenderProvider, ISupportInitialize
+	{
+		private ActionCollection _Actions;
+		private ImageList _ImageList;
+		private Hashtable _Targets = new Hashtable();
+		private Timer _Timer = new Timer();
+
+		public ActionList()
+		{
+			_Actions = new ActionCollection(this);
+			_Timer.Interval = 200;
+			_Timer.Tick += new EventHandler(Timer_Tick);
+			_Timer.Enabled = true;
+		}
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public ActionCollection Actions
+		{
+			get { return _Actions; }
+		}
+
+		[DefaultValue(null)]
+		public ImageList ImageList
+		{
+			get { return _ImageList; }
+			set { _ImageList = value; }
+		}
+
+		public bool CanExtend(object extendee)
+		{
+			return ExtenderManager.GetActionExtender(extendee) != null;
+		}
+
+		[DefaultValue(null), Category("Action"), Editor(typeof(ActionEditor), typeof(UITypeEditor))]
+		public Action GetAction(Component target)
+		{
+			return (Action)_Targets[target];
+		}
+
+		public void SetAction(Component target, Action action)
+		{
+			ActionExtender extender = ExtenderManager.GetActionExtender(target);
+			Action old = GetAction(target);
+			if (old != null)
+			{
+				extender.UnBindTarget(target, old);
+				old.Targets.Remove(target);
+				_Targets.Remove(target);
+			}
+			if (action == null) return;
+			_Targets[target] = action;
+			action.Targets.Add(target);
+			extender.BindTarget(target, action);
+		}
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+			foreach (DictionaryEntry entry in _Targets)
+				ExtenderManager.GetActionExtender(entry.Key).EndInit(entry.Key, (Action)entry.Value);
+		}
+
+		public void DoToolbarExecute(object sender, ToolBarButtonClickEventArgs e)
+		{
+			Action action = GetAction(e.Button);
+			if (action != null) action.DoExecute(e.Button, e);
+		}
+
+		public void DoToolStripExecute(object sender, ToolStripItemClickedEventArgs e)
+		{
+			Action action = GetAction(e.ClickedItem);
+			if (action != null) action.DoExecute(e.ClickedItem, e);
+		}
+
+		private void Timer_Tick(object sender, EventArgs e)
+		{
+			if (DesignMode) return;
+			foreach (Action action in Actions) action.DoUpdate();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing) _Timer.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+
+	//******************************* ActionCollection *******************************
+	/// <summary>
+	/// The actions of one list; an action added here gets the list as its ActionList, and loses
+	/// it once no longer held.
+	/// </summary>
+	public class ActionCollection : CollectionBase
+	{
+		private ActionList _Owner;
+
+		internal ActionCollection(ActionList owner)
+		{
+			_Owner = owner;
+		}
+
+		public Action this[int index]
+		{
+			get { return (Action)List[index]; }
+			set { List[index] = value; }
+		}
+
+		public int Add(Action action)
+		{
+			return List.Add(action);
+		}
+
+		public void Remove(Action action)
+		{
+			List.Remove(action);
+		}
+
+		public int IndexOf(Action action)
+		{
+			return List.IndexOf(action);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			((Action)value)._ActionList = _Owner;
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			if (!List.Contains(value)) ((Action)value)._ActionList = null;
+		}
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			OnRemoveComplete(index, oldValue);
+			OnInsertComplete(index, newValue);
+		}
+	}
+
 	//******************************* WindowMinimizeAll *******************************
 	public class WindowMinimizeAllAction: WindowAction
 	{

@@ -17,7 +17,7 @@ namespace FenviRo.Action
 		/// </summary>
 		public override bool UpdateTarget() {
 			return GetCurrTextBox() != null 
-					&& Clipboard.GetDataObject().GetDataPresent(DataFormats.Text);
+					&& Clipboard.ContainsData(DataFormats.Text);
 		}
 	}
 }

@@ -18,6 +18,8 @@ namespace FenviRo.Action
 			RegisterExtender (typeof(System.Windows.Forms.Button),new ButtonExtender ());
 			RegisterExtender (typeof(System.Windows.Forms.MenuItem),new MenuItemExtender ());
 			RegisterExtender (typeof(System.Windows.Forms.ToolBarButton),new ToolbarButtonExtender ());
+			RegisterExtender (typeof(System.Windows.Forms.ToolStripButton),new ToolStripButtonExtender ());
+			RegisterExtender (typeof(System.Windows.Forms.ToolStripMenuItem),new ToolStripMenuItemExtender ());
 		}
 
         internal static ActionExtender GetActionExtender(object extendee)
