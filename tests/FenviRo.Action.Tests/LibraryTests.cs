@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using FenviRo.Action;
 using Xunit;
@@ -14,27 +13,6 @@ namespace FenviRo.Action.Tests
 {
 	public class LibraryTests
 	{
-		/// <summary>Runs the message loop for a while, as a running program does.</summary>
-		internal static void Pump(int ms)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < ms)
-			{
-				Application.DoEvents();
-				Thread.Sleep(10);
-			}
-		}
-
-		internal static void Pump(Func<bool> until)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (!until() && watch.ElapsedMilliseconds < 3000)
-			{
-				Application.DoEvents();
-				Thread.Sleep(10);
-			}
-		}
-
 		class Counting : Action
 		{
 			public int Executed;
@@ -213,16 +191,16 @@ namespace FenviRo.Action.Tests
 			s.List.SetAction(other, byEvent);
 			try
 			{
-				Pump(() => !s.Button.Enabled && !other.Enabled);
+				Ui.Pump(() => !s.Button.Enabled && !other.Enabled);
 				Assert.False(s.Button.Enabled || s.ToolStripMenuItem.Enabled || other.Enabled);
 				byTarget.Allowed = true;
 				allowed = true;
-				Pump(() => s.Button.Enabled && other.Enabled);
+				Ui.Pump(() => s.Button.Enabled && other.Enabled);
 				Assert.True(s.Button.Enabled && s.MenuItem.Enabled && s.ToolBarButton.Enabled && other.Enabled);
 
 				s.List.Dispose();
 				byTarget.Allowed = false;
-				Pump(400);
+				Ui.Pump(400);
 				Assert.True(s.Button.Enabled);
 			}
 			finally { s.Close(); }
@@ -236,10 +214,10 @@ namespace FenviRo.Action.Tests
 			Strip s = new Strip(action);
 			try
 			{
-				Pump(400);
+				Ui.Pump(400);
 				Assert.False(action.Enabled);
 				action.Enabled = true;
-				Pump(400);
+				Ui.Pump(400);
 				Assert.True(s.Button.Enabled);
 			}
 			finally { s.Close(); }
@@ -359,7 +337,7 @@ namespace FenviRo.Action.Tests
 			action.Url = script;
 			Assert.True(action.UpdateTarget());
 			action.DoExecute(null, EventArgs.Empty);
-			Pump(() => File.Exists(Path.Combine(dir, "ran")));
+			Ui.Pump(() => File.Exists(Path.Combine(dir, "ran")));
 			Assert.True(File.Exists(Path.Combine(dir, "ran")));
 			Directory.Delete(dir, true);
 		}

@@ -31,14 +31,14 @@ namespace FenviRo.Action.Tests
 
 		static void Click(Button button)
 		{
-			LibraryTests.Pump(() => button.Enabled);
+			Ui.Pump(() => button.Enabled);
 			Assert.True(button.Enabled);
 			button.PerformClick();
 		}
 
 		static void Disabled(Button button)
 		{
-			LibraryTests.Pump(() => !button.Enabled);
+			Ui.Pump(() => !button.Enabled);
 			Assert.False(button.Enabled);
 		}
 
@@ -91,7 +91,7 @@ namespace FenviRo.Action.Tests
 			child.Show();
 			form.Activate();
 			box.Focus();
-			LibraryTests.Pump(() => Form.ActiveForm == form && child.ActiveControl == box);
+			Ui.Pump(() => Form.ActiveForm == form && child.ActiveControl == box);
 			Assert.True(action.UpdateTarget());
 			action.DoExecute(null, EventArgs.Empty);
 			Assert.Equal("abc", box.SelectedText);
@@ -99,7 +99,7 @@ namespace FenviRo.Action.Tests
 			Button other = new Button();
 			child.Controls.Add(other);
 			other.Focus();
-			LibraryTests.Pump(() => child.ActiveControl == other);
+			Ui.Pump(() => child.ActiveControl == other);
 			Assert.False(action.UpdateTarget());
 			Assert.False(new EditClearAction().UpdateTarget());
 		}
@@ -140,11 +140,11 @@ namespace FenviRo.Action.Tests
 			WindowCascadeAction cascade = new WindowCascadeAction();
 			form.Show();
 			form.Activate();
-			LibraryTests.Pump(() => Form.ActiveForm == form);
+			Ui.Pump(() => Form.ActiveForm == form);
 			Assert.True(close.UpdateTarget());
 			Assert.False(cascade.UpdateTarget());
 			close.DoExecute(null, EventArgs.Empty);
-			LibraryTests.Pump(() => Form.ActiveForm == null);
+			Ui.Pump(() => Form.ActiveForm == null);
 			Assert.False(close.UpdateTarget());
 		}
 

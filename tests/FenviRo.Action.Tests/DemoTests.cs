@@ -1,0 +1,101 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace FenviRo.Action.Tests
+{
+	public class DemoTests
+	{
+		/// <summary>Starts the demo through its Main and works its Mdi Child, then ends it.</summary>
+		static void RunDemo(Action<Form, RichTextBox> drive)
+		{
+			Exception error = null;
+			EventHandler idle = null;
+			idle = delegate
+			{
+				Application.Idle -= idle;
+				try
+				{
+					Form main = Application.OpenForms[0];
+					Assert.True(main.IsMdiContainer);
+					Form child = main.MdiChildren[0];
+					Assert.Equal("Mdi Child", child.Text);
+					drive(child, Ui.Find<RichTextBox>(child, "rtbText"));
+				}
+				catch (Exception e) { error = e; }
+				Application.Exit();
+			};
+			Application.Idle += idle;
+			ActionDemo.Program.Main();
+			if (error != null) throw new Exception(error.Message, error);
+		}
+
+		static void Click(Button button)
+		{
+			Ui.Pump(() => button.Enabled);
+			Assert.True(button.Enabled, button.Text + " enabled");
+			button.PerformClick();
+		}
+
+		static void Disabled(Button button)
+		{
+			Ui.Pump(() => !button.Enabled);
+			Assert.False(button.Enabled, button.Text + " disabled");
+		}
+
+		[Fact]
+		public void ShowMessageIsEnabledByNonBlankTextAndShowsItTrimmed()
+		{
+			RunDemo((child, text) =>
+			{
+				Button show = Ui.Find<Button>(child, "btnShow");
+				Assert.Equal("Show Message", show.Text);
+				Disabled(show);
+				text.Text = "  hello world  ";
+				string message = null;
+				System.Action check = Ui.WhenShown("MessageBoxForm", box =>
+				{
+					message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+					box.Close();
+				});
+				Click(show);
+				check();
+				Assert.Equal("hello world", message);
+				text.Text = "   ";
+				Disabled(show);
+			});
+		}
+
+		[Fact]
+		public void EditButtonsFollowTheirActionsAndActOnTheText()
+		{
+			RunDemo((child, text) =>
+			{
+				Button clear = Ui.Find<Button>(child, "button1"), copy = Ui.Find<Button>(child, "button2");
+				Button cut = Ui.Find<Button>(child, "button3"), paste = Ui.Find<Button>(child, "button4"), undo = Ui.Find<Button>(child, "button6");
+				Assert.Equal(new[] { "Clear", "Copy", "Cut", "Paste", "Undo" }, new[] { clear.Text, copy.Text, cut.Text, paste.Text, undo.Text });
+				Clipboard.Clear();
+				Disabled(copy);
+				Disabled(cut);
+				Disabled(paste);
+				Disabled(undo);
+
+				text.Text = "hello world";
+				text.Select(0, 6);
+				Click(copy);
+				Assert.Equal("hello ", Clipboard.GetText());
+				Click(cut);
+				Assert.Equal("world", text.Text);
+				Disabled(copy);
+				Click(undo);
+				Assert.Equal("hello world", text.Text);
+				text.Select(text.Text.Length, 0);
+				Click(paste);
+				Assert.StartsWith("hello worldhello ", text.Text);
+				Click(clear);
+				Assert.Equal("", text.Text);
+			});
+		}
+	}
+}
