@@ -17,9 +17,10 @@ namespace FenviRo.Action.Tests
 				Application.Idle -= idle;
 				try
 				{
-					Form main = Application.OpenForms[0];
-					Assert.True(main.IsMdiContainer);
-					Form child = main.MdiChildren[0];
+					Form child = null;
+					foreach (Form form in Application.OpenForms)
+						if (form is ActionDemo.ChildForm) child = form;
+					Assert.True(child.MdiParent.IsMdiContainer);
 					Assert.Equal("Mdi Child", child.Text);
 					drive(child, Ui.Find<RichTextBox>(child, "rtbText"));
 				}

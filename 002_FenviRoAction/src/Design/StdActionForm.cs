@@ -142,11 +142,22 @@ namespace FenviRo.Action.Design {
                 this.DialogResult = DialogResult.OK;
         }
 
+        private TreeNode _SelectedNode;
+
+        /// <summary>
+        /// Mono clears the tree's selection once the closed dialog's handle is gone, so the choice
+        /// is kept as the dialog closes.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e) {
+            _SelectedNode = tvAction.SelectedNode;
+            base.OnFormClosing(e);
+        }
+
         /// <summary>
         /// Null when the selected node is a category; throws when no node is selected.
         /// </summary>
         public Type ActionType {
-            get { return tvAction.SelectedNode.Tag as Type; }
+            get { return _SelectedNode.Tag as Type; }
         }
     }
 }
