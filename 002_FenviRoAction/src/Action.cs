@@ -35,14 +35,14 @@ namespace FenviRo.Action
 		public string Caption
 		{
 			get { return _Caption; }
-			set { _Caption = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetCaption(t, value); }
+			set { _Caption = value; Push((extender, t) => extender.SetCaption(t, value)); }
 		}
 
 		[DefaultValue(""), Category("Action")]
 		public string Tooltip
 		{
 			get { return _Tooltip; }
-			set { _Tooltip = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetTooltip(t, value); }
+			set { _Tooltip = value; Push((extender, t) => extender.SetTooltip(t, value)); }
 		}
 
 		[DefaultValue(""), Category("Action"), Editor(typeof(CategoryEditor), typeof(UITypeEditor))]
@@ -56,42 +56,42 @@ namespace FenviRo.Action
 		public Shortcut ShortCut
 		{
 			get { return _ShortCut; }
-			set { _ShortCut = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetShortcut(t, value); }
+			set { _ShortCut = value; Push((extender, t) => extender.SetShortcut(t, value)); }
 		}
 
 		[DefaultValue(true), Category("Action")]
 		public bool ShowShortcut
 		{
 			get { return _ShowShortcut; }
-			set { _ShowShortcut = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetShowShortcut(t, value); }
+			set { _ShowShortcut = value; Push((extender, t) => extender.SetShowShortcut(t, value)); }
 		}
 
 		[DefaultValue(false), Category("Action")]
 		public bool Checked
 		{
 			get { return _Checked; }
-			set { _Checked = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetChecked(t, value); }
+			set { _Checked = value; Push((extender, t) => extender.SetChecked(t, value)); }
 		}
 
 		[DefaultValue(true), Category("Action")]
 		public bool Enabled
 		{
 			get { return _Enabled; }
-			set { _Enabled = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetEnabled(t, value); }
+			set { _Enabled = value; Push((extender, t) => extender.SetEnabled(t, value)); }
 		}
 
 		[DefaultValue(true), Category("Action")]
 		public bool Visible
 		{
 			get { return _Visible; }
-			set { _Visible = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetVisible(t, value); }
+			set { _Visible = value; Push((extender, t) => extender.SetVisible(t, value)); }
 		}
 
 		[DefaultValue(-1), Category("Action"), Editor(typeof(ImageIndexEditor), typeof(UITypeEditor)), TypeConverter(typeof(IndexConverter))]
 		public int ImageIndex
 		{
 			get { return _ImageIndex; }
-			set { _ImageIndex = value; foreach (object t in Targets) ExtenderManager.GetActionExtender(t).SetImageIndex(t, value); }
+			set { _ImageIndex = value; Push((extender, t) => extender.SetImageIndex(t, value)); }
 		}
 
 		[DefaultValue(false), Category("Action")]
@@ -175,6 +175,11 @@ namespace FenviRo.Action
 				format.Alignment = StringAlignment.Far;
 				e.Graphics.DrawString(GetShortcutText(), SystemInformation.MenuFont, brush, text, format);
 			}
+		}
+
+		private void Push(Action<ActionExtender, object> set)
+		{
+			foreach (object target in Targets) set(ExtenderManager.GetActionExtender(target), target);
 		}
 
 		private string GetShortcutText()

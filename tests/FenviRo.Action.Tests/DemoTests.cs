@@ -32,19 +32,6 @@ namespace FenviRo.Action.Tests
 			if (error != null) throw new Exception(error.Message, error);
 		}
 
-		static void Click(Button button)
-		{
-			Ui.Pump(() => button.Enabled);
-			Assert.True(button.Enabled, button.Text + " enabled");
-			button.PerformClick();
-		}
-
-		static void Disabled(Button button)
-		{
-			Ui.Pump(() => !button.Enabled);
-			Assert.False(button.Enabled, button.Text + " disabled");
-		}
-
 		[Fact]
 		public void ShowMessageIsEnabledByNonBlankTextAndShowsItTrimmed()
 		{
@@ -52,7 +39,7 @@ namespace FenviRo.Action.Tests
 			{
 				Button show = Ui.Find<Button>(child, "btnShow");
 				Assert.Equal("Show Message", show.Text);
-				Disabled(show);
+				Ui.Disabled(show);
 				text.Text = "  hello world  ";
 				string message = null;
 				System.Action check = Ui.WhenShown("MessageBoxForm", box =>
@@ -60,11 +47,11 @@ namespace FenviRo.Action.Tests
 					message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
 					box.Close();
 				});
-				Click(show);
+				Ui.Click(show);
 				check();
 				Assert.Equal("hello world", message);
 				text.Text = "   ";
-				Disabled(show);
+				Ui.Disabled(show);
 			});
 		}
 
@@ -77,24 +64,24 @@ namespace FenviRo.Action.Tests
 				Button cut = Ui.Find<Button>(child, "button3"), paste = Ui.Find<Button>(child, "button4"), undo = Ui.Find<Button>(child, "button6");
 				Assert.Equal(new[] { "Clear", "Copy", "Cut", "Paste", "Undo" }, new[] { clear.Text, copy.Text, cut.Text, paste.Text, undo.Text });
 				Clipboard.Clear();
-				Disabled(copy);
-				Disabled(cut);
-				Disabled(paste);
-				Disabled(undo);
+				Ui.Disabled(copy);
+				Ui.Disabled(cut);
+				Ui.Disabled(paste);
+				Ui.Disabled(undo);
 
 				text.Text = "hello world";
 				text.Select(0, 6);
-				Click(copy);
+				Ui.Click(copy);
 				Assert.Equal("hello ", Clipboard.GetText());
-				Click(cut);
+				Ui.Click(cut);
 				Assert.Equal("world", text.Text);
-				Disabled(copy);
-				Click(undo);
+				Ui.Disabled(copy);
+				Ui.Click(undo);
 				Assert.Equal("hello world", text.Text);
 				text.Select(text.Text.Length, 0);
-				Click(paste);
+				Ui.Click(paste);
 				Assert.StartsWith("hello worldhello ", text.Text);
-				Click(clear);
+				Ui.Click(clear);
 				Assert.Equal("", text.Text);
 			});
 		}

@@ -29,19 +29,6 @@ namespace FenviRo.Action.Tests
 			return button;
 		}
 
-		static void Click(Button button)
-		{
-			Ui.Pump(() => button.Enabled);
-			Assert.True(button.Enabled);
-			button.PerformClick();
-		}
-
-		static void Disabled(Button button)
-		{
-			Ui.Pump(() => !button.Enabled);
-			Assert.False(button.Enabled);
-		}
-
 		[Fact]
 		public void EditActionsActOnTheirTextBox()
 		{
@@ -53,28 +40,28 @@ namespace FenviRo.Action.Tests
 			Assert.Equal(Shortcut.CtrlC, list.Actions[1].ShortCut);
 			form.Show();
 			Clipboard.Clear();
-			Disabled(paste);
-			Disabled(all);
-			Disabled(copy);
-			Disabled(undo);
+			Ui.Disabled(paste);
+			Ui.Disabled(all);
+			Ui.Disabled(copy);
+			Ui.Disabled(undo);
 
 			box.Text = "hello world";
 			box.Select(0, 5);
-			Click(copy);
+			Ui.Click(copy);
 			Assert.Equal("hello", Clipboard.GetText());
-			Click(cut);
+			Ui.Click(cut);
 			Assert.Equal(" world", box.Text);
-			Disabled(cut);
+			Ui.Disabled(cut);
 			box.Select(box.Text.Length, 0);
-			Click(paste);
+			Ui.Click(paste);
 			Assert.Equal(" worldhello", box.Text);
-			Click(undo);
+			Ui.Click(undo);
 			Assert.Equal(" world", box.Text);
-			Click(all);
+			Ui.Click(all);
 			Assert.Equal(" world", box.SelectedText);
-			Click(clear);
+			Ui.Click(clear);
 			Assert.Equal("", box.Text);
-			Disabled(all);
+			Ui.Disabled(all);
 		}
 
 		[Fact]
@@ -113,23 +100,23 @@ namespace FenviRo.Action.Tests
 			Button horizontal = Bind(new WindowTileHorizontalAction { Form = form }), minimize = Bind(new WindowMinimizeAllAction { Form = form });
 			Button arrange = Bind(new WindowArrangeAction { Form = form }), close = Bind(new WindowCloseAction { Form = form });
 			form.Show();
-			Disabled(cascade);
-			Disabled(arrange);
+			Ui.Disabled(cascade);
+			Ui.Disabled(arrange);
 			Form a = new Form { MdiParent = form }, b = new Form { MdiParent = form };
 			a.Show();
 			b.Show();
-			Click(vertical);
+			Ui.Click(vertical);
 			Assert.True(a.Top == b.Top && a.Left != b.Left);
-			Click(horizontal);
+			Ui.Click(horizontal);
 			Assert.True(a.Left == b.Left && a.Top != b.Top);
-			Click(cascade);
+			Ui.Click(cascade);
 			Assert.True(a.Left != b.Left && a.Top != b.Top);
-			Click(minimize);
+			Ui.Click(minimize);
 			Assert.Equal(FormWindowState.Minimized, a.WindowState);
 			Assert.Equal(FormWindowState.Minimized, b.WindowState);
 			Assert.Equal(FormWindowState.Normal, form.WindowState);
-			Click(arrange);
-			Click(close);
+			Ui.Click(arrange);
+			Ui.Click(close);
 			Assert.True(form.IsDisposed || !form.Visible);
 		}
 
@@ -159,31 +146,31 @@ namespace FenviRo.Action.Tests
 			Button all = Bind(new ListSelectAllAction { SourceList = source });
 			Button copy = Bind(new ListCopySelectionAction { SourceList = source }), move = Bind(new ListMoveSelectionAction { SourceList = source, DestList = dest });
 			form.Show();
-			Disabled(clear);
-			Click(all);
+			Ui.Disabled(clear);
+			Ui.Click(all);
 			Assert.Equal(5, source.SelectedItems.Count);
-			Click(clear);
+			Ui.Click(clear);
 			Assert.Equal(0, source.SelectedItems.Count);
 
 			source.SetSelected(1, true);
 			source.SetSelected(2, true);
-			Disabled(copy);
+			Ui.Disabled(copy);
 			((ListCopySelectionAction)list.Actions[3]).DestList = dest;
-			Click(copy);
+			Ui.Click(copy);
 			Assert.Equal(new object[] { "b", "c" }, Items(dest));
-			Click(delete);
+			Ui.Click(delete);
 			Assert.Equal(new object[] { "a", "d", "e" }, Items(source));
 
 			source.SetSelected(0, true);
 			source.SetSelected(2, true);
-			Click(move);
+			Ui.Click(move);
 			Assert.Equal(new object[] { "d" }, Items(source));
 			Assert.Equal(new object[] { "b", "c", "a", "e" }, Items(dest));
 			dest.Enabled = false;
 			source.SetSelected(0, true);
-			Disabled(move);
+			Ui.Disabled(move);
 			source.Items.Clear();
-			Disabled(all);
+			Ui.Disabled(all);
 		}
 
 		[Fact]
@@ -216,25 +203,25 @@ namespace FenviRo.Action.Tests
 			Button next = Bind(new DataSourceMoveNextAction { BindingSource = source }), last = Bind(new DataSourceMoveLastAction { BindingSource = source });
 			Button add = Bind(new DataSourceAddNewAction { BindingSource = source }), delete = Bind(new DataSourceDeleteAction { BindingSource = source });
 			form.Show();
-			Disabled(first);
-			Disabled(previous);
-			Click(next);
+			Ui.Disabled(first);
+			Ui.Disabled(previous);
+			Ui.Click(next);
 			Assert.Equal(1, source.Position);
-			Click(last);
+			Ui.Click(last);
 			Assert.Equal(2, source.Position);
-			Disabled(next);
-			Click(previous);
+			Ui.Disabled(next);
+			Ui.Click(previous);
 			Assert.Equal(1, source.Position);
-			Click(first);
+			Ui.Click(first);
 			Assert.Equal(0, source.Position);
-			Click(add);
+			Ui.Click(add);
 			Assert.Equal(4, rows.Count);
-			Click(delete);
+			Ui.Click(delete);
 			Assert.Equal(3, rows.Count);
 			source.AllowNew = false;
-			Disabled(add);
+			Ui.Disabled(add);
 			while (rows.Count > 0) rows.RemoveAt(0);
-			Disabled(delete);
+			Ui.Disabled(delete);
 			Assert.False(new DataSourceMoveNextAction().UpdateTarget());
 		}
 	}

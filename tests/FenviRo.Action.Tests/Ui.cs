@@ -61,6 +61,19 @@ namespace FenviRo.Action.Tests
 			};
 		}
 
+		internal static void Click(Button button)
+		{
+			Pump(() => button.Enabled);
+			Assert.True(button.Enabled, button.Text + " enabled");
+			button.PerformClick();
+		}
+
+		internal static void Disabled(Button button)
+		{
+			Pump(() => !button.Enabled);
+			Assert.False(button.Enabled, button.Text + " disabled");
+		}
+
 		internal static T Find<T>(Control parent, string name) where T : Control
 		{
 			return (T)parent.Controls.Find(name, true)[0];
