@@ -158,7 +158,7 @@ namespace FenviRo.Action.Tests
 				System.Action cancelled = Ui.WhenShown("StdActionForm", dialog => Ui.Find<Button>(dialog, "btnCancel").PerformClick());
 				Press(form, "New Standard Action");
 				cancelled();
-				Assert.Equal(0, list.Actions.Count);
+				Assert.Empty(list.Actions);
 
 				System.Action chosen = Ui.WhenShown("StdActionForm", dialog =>
 				{
@@ -183,6 +183,8 @@ namespace FenviRo.Action.Tests
 			WindowCascadeAction action = (WindowCascadeAction)list.Actions[0];
 			Assert.Equal("Window", action.Category);
 			Assert.Same(action, host.Container.Components["windowCascadeAction1"]);
+			Ui.Pump(400);
+			Assert.True(action.Enabled, "no update in design mode");
 		}
 
 		/// <summary>What a property grid hands an editor: the context and the drop-down, where the user clicks row Pick.</summary>

@@ -241,8 +241,7 @@ namespace FenviRo.Action.Tests
 			Assert.Same(list, c.ActionList);
 			list.Actions.Remove(b);
 			Assert.Null(b.ActionList);
-			Assert.Equal(1, list.Actions.Count);
-			Assert.Same(c, list.Actions[0]);
+			Assert.Same(c, Assert.Single(list.Actions));
 			list.Dispose();
 		}
 

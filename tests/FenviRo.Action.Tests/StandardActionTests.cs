@@ -150,7 +150,7 @@ namespace FenviRo.Action.Tests
 			Ui.Click(all);
 			Assert.Equal(5, source.SelectedItems.Count);
 			Ui.Click(clear);
-			Assert.Equal(0, source.SelectedItems.Count);
+			Assert.Empty(source.SelectedItems);
 
 			source.SetSelected(1, true);
 			source.SetSelected(2, true);
