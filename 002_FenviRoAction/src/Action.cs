@@ -12,7 +12,7 @@ namespace FenviRo.Action
 	/// A command that bound controls follow: each state change is pushed to every bound control
 	/// through that control's extender, and a click on any of them executes it.
 	/// </summary>
-	[ToolboxItem(false), DesignTimeVisible(false), DefaultEvent("ExecuteAction")]
+	[ToolboxItem(false), DesignTimeVisible(false)]
 	public class Action : System.ComponentModel.Component
 	{
 		private string _Caption = "";
