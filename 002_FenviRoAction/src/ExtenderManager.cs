@@ -13,8 +13,8 @@ namespace FenviRo.Action
 
 		private ExtenderManager() 
 		{
-			// Built-in extenders are registered on first lookup, through the lazily created
-			// singleton.
+			// Built-in extenders are registered when the class is first used, through the singleton
+			// that its static fields create, before any caller can register a type.
 			RegisterExtender (typeof(System.Windows.Forms.Button),new ButtonExtender ());
 			RegisterExtender (typeof(System.Windows.Forms.MenuItem),new MenuItemExtender ());
 			RegisterExtender (typeof(System.Windows.Forms.ToolBarButton),new ToolbarButtonExtender ());
@@ -40,6 +40,6 @@ namespace FenviRo.Action
 			// Hashtable.Add throws if the type is already registered.
 			ActionExtenders.Add (ctrlType,extender);
 		}
-		static private ExtenderManager _Manager;
+		static private ExtenderManager _Manager = new ExtenderManager();
 	}
 }

@@ -80,14 +80,15 @@ namespace FenviRo.Action
 		}
 
 		/// <summary>
-		/// Draw handlers are removed first, so an item is never hooked twice and loses them if the
-		/// image list is gone.
+		/// Draw handlers are removed first, so an item is never hooked twice and loses them, and owner
+		/// draw, if the image list is gone.
 		/// </summary>
 		private void BindEvent(MenuItem item,FenviRo.Action.Action Action)
 		{
 			//clear the event first
 			item.MeasureItem -=new MeasureItemEventHandler (Action.OnMeasureItem );
 			item.DrawItem -=new DrawItemEventHandler (Action.OnDrawItem );
+			item.OwnerDraw =false;
 			// need an actionlist with an image list
 			if (Action.ActionList ==null) return;
 			if (Action.ActionList.ImageList ==null) return;

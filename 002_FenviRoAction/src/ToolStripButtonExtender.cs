@@ -57,15 +57,16 @@ namespace FenviRo.Action
             BindEvent(btn, Action);
         }
         /// <summary>
-        /// Without an owner, nothing was hooked, so there is nothing to remove.
+        /// Without an owner, or a list holding the action, there is nothing to remove; while another
+        /// button on the strip is bound to the list, its handler stays.
         /// </summary>
         public override void UnBindTarget(object target, Action Action)
         {
             ToolStripButton item = (ToolStripButton)target;
             
-            if (item.Owner == null) return;
-            // The handler is removed from the whole strip, so other buttons sharing that owner
-            // stop running their commands too.
+            if (item.Owner == null || Action.ActionList == null) return;
+            foreach (ToolStripItem other in item.Owner.Items)
+                if (other != item && other is ToolStripButton && Action.ActionList.GetAction(other) != null) return;
             item.Owner.ItemClicked -= new ToolStripItemClickedEventHandler(Action.ActionList.DoToolStripExecute);
         }
         public override void EndInit(object target, Action Action)
@@ -74,12 +75,12 @@ namespace FenviRo.Action
             BindEvent(btn, Action);
         }
         /// <summary>
-        /// Clicks are handled at the strip level, so an unparented button cannot be wired yet;
-        /// EndInit retries once the owner exists.
+        /// Clicks are handled at the strip level by the action's list, so an unparented button, or an
+        /// action not yet in a list, cannot be wired yet; EndInit retries once both exist.
         /// </summary>
         private void BindEvent(ToolStripButton btn, Action Action)
         {
-            if (btn.Owner == null) return;
+            if (btn.Owner == null || Action.ActionList == null) return;
             // The command list's image list is given only to strips that have none, so ImageIndex
             // refers to the right images.
             if (btn.Owner.ImageList == null && Action.ActionList != null)

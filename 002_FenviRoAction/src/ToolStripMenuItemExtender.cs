@@ -69,12 +69,12 @@ namespace FenviRo.Action
             item.Click -= new EventHandler(Action.DoExecute);
         }
         /// <summary>
-        /// Reads item.Owner without a null check, so the item must already sit in a menu or strip
-        /// here.
+        /// An item not yet placed in a menu or strip has no owner to give the image list to.
         /// </summary>
         public override void EndInit(object target, Action Action)
         {
             ToolStripMenuItem item = (ToolStripMenuItem)target;
+            if (item.Owner == null) return;
             // The command list's image list is assigned only to owners without one, so item image
             // indexes resolve against it.
             if (item.Owner.ImageList == null && Action.ActionList != null)

@@ -55,11 +55,13 @@ namespace FenviRo.Action
 		{
 			ToolBarButton btn=(ToolBarButton) target ;
 
-			// handle the parent to be null!
-			if (btn.Parent ==null) return;
+			// handle the parent, or an action no longer in a list, to be null!
+			if (btn.Parent ==null || Action.ActionList ==null) return;
 
-			// All buttons on a toolbar share one ButtonClick handler, so unbinding any one button
-			// unhooks the whole toolbar.
+			// All buttons on a toolbar share one ButtonClick handler, so it stays while another
+			// button of the toolbar is bound to the list.
+			foreach (ToolBarButton other in btn.Parent.Buttons)
+				if (other !=btn && Action.ActionList.GetAction (other) !=null) return;
 			btn.Parent.ButtonClick -=new ToolBarButtonClickEventHandler(Action.ActionList.DoToolbarExecute) ;
 		}
 		public override void EndInit(object target, FenviRo.Action.Action Action)
@@ -70,9 +72,9 @@ namespace FenviRo.Action
 
 		private void BindEvent(ToolBarButton btn,FenviRo.Action.Action Action)
 		{
-			// Without a parent toolbar there is nothing to hook; EndInit retries once the button
-			// has been added to one.
-			if (btn.Parent ==null) return;
+			// Without a parent toolbar, or a list holding the action, there is nothing to hook;
+			// EndInit retries once the button has been added to one and the action to its list.
+			if (btn.Parent ==null || Action.ActionList ==null) return;
 			if (btn.Parent.ImageList ==null && Action.ActionList !=null) 
 				btn.Parent.ImageList =Action.ActionList.ImageList ;
 

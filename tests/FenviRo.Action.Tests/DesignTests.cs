@@ -134,9 +134,11 @@ namespace FenviRo.Action.Tests
 				actions.SelectedItem = second;
 				second.Site.Name = "renamed";
 				Assert.Equal("renamed", Rows(actions)[2].Split(' ')[0]);
+				((IComponentChangeService)host.GetService(typeof(IComponentChangeService))).OnComponentChanged(second, null, null, null);
 				actions.SelectedItem = first;
 				Press(form, "Delete");
 				Assert.Equal(-1, list.Actions.IndexOf(first));
+				Assert.Null(first.Site);
 				Assert.Equal(2, actions.Items.Count);
 				Press(form, "Exit");
 			});

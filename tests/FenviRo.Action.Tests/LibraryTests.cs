@@ -116,6 +116,11 @@ namespace FenviRo.Action.Tests
 				Assert.Equal("Stop", s.Button.Text);
 				Assert.Same(action, s.List.GetAction(s.MenuItem));
 				Assert.Equal("Later", s.MenuItem.Text);
+
+				ToolStripMenuItem loose = new ToolStripMenuItem();
+				s.List.SetAction(loose, action);
+				((System.ComponentModel.ISupportInitialize)s.List).EndInit();
+				Assert.Equal("Later", loose.Text);
 			}
 			finally { s.Close(); }
 		}
@@ -156,6 +161,20 @@ namespace FenviRo.Action.Tests
 				s.List.SetAction(s.Button, null);
 				s.Button.PerformClick();
 				Assert.Equal(1, handled);
+
+				ToolStripButton other = new ToolStripButton();
+				ToolBarButton otherBar = new ToolBarButton();
+				s.ToolStrip.Items.Add(other);
+				s.ToolBar.Buttons.Add(otherBar);
+				Counting late = new Counting();
+				s.List.SetAction(other, late);
+				s.List.SetAction(otherBar, late);
+				s.List.Actions.Add(late);
+				((System.ComponentModel.ISupportInitialize)s.List).EndInit();
+				s.List.SetAction(other, null);
+				s.List.SetAction(otherBar, null);
+				s.ClickToolBarButtons();
+				Assert.Equal(3, handled);
 			}
 			finally { s.Close(); }
 		}
@@ -262,6 +281,16 @@ namespace FenviRo.Action.Tests
 			Assert.Equal("Own", button.Text);
 			Assert.Throws<ArgumentException>(() => ExtenderManager.RegisterExtender(typeof(OwnButton), new ButtonExtender()));
 			list.Dispose();
+
+			AppDomain fresh = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+			try { fresh.DoCallBack(RegisterABuiltInTypeBeforeAnyLookup); }
+			finally { AppDomain.Unload(fresh); }
+		}
+
+		static void RegisterABuiltInTypeBeforeAnyLookup()
+		{
+			Assert.Throws<ArgumentException>(() => ExtenderManager.RegisterExtender(typeof(Button), new ButtonExtender()));
+			Assert.True(new ActionList().CanExtend(new Button()));
 		}
 
 		class OwnButton : Button { }
@@ -309,6 +338,11 @@ namespace FenviRo.Action.Tests
 			list.ImageList = null;
 			list.SetAction(plain, action);
 			Assert.False(plain.OwnerDraw);
+			list.ImageList = images;
+			list.SetAction(item, action);
+			list.ImageList = null;
+			((System.ComponentModel.ISupportInitialize)list).EndInit();
+			Assert.False(item.OwnerDraw);
 			list.Dispose();
 		}
 

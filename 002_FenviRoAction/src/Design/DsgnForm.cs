@@ -242,6 +242,7 @@ namespace FenviRo.Action.Design {
             DsgnForm f = new DsgnForm();
             f.ActionList = actList;
             f.ShowDialog();
+            f.Dispose();
         }
 
         private void tbAction_ButtonClick(object sender, ToolBarButtonClickEventArgs e) {
@@ -307,6 +308,7 @@ namespace FenviRo.Action.Design {
                 Action act = NewActionType(true, actType);
                 RefreshActions();
             }
+            dlg.Dispose();
         }
 
         private void NewAction() {
@@ -337,6 +339,8 @@ namespace FenviRo.Action.Design {
             Action act = lbAction.SelectedItem as Action;
             lbAction.Items.Remove(act);
             this.ActionList.Actions.Remove(act);
+            IDesignerHost host = (IDesignerHost)((IServiceProvider)this.ActionList.Site).GetService(typeof(IDesignerHost));
+            host.DestroyComponent(act);
         }
 
         /// <summary>
@@ -430,13 +434,15 @@ namespace FenviRo.Action.Design {
 
         /// <summary>
         /// Removing and reinserting the selected item makes the list box redraw its text after a
-        /// rename. An item must be selected; with none, the index is -1 and RemoveAt throws.
+        /// rename; it is then selected again. An item must be selected; with none, the index is -1
+        /// and RemoveAt throws.
         /// </summary>
         private void RefreshAction() {
             int currIndex = lbAction.SelectedIndex;
             object sel = lbAction.SelectedItem;
             lbAction.Items.RemoveAt(currIndex);
             lbAction.Items.Insert(currIndex, sel);
+            lbAction.SelectedIndex = currIndex;
         }
 
         /// <summary>
@@ -513,9 +519,10 @@ namespace FenviRo.Action.Design {
 
         /// <summary>
         /// A non-null new value for a member named UpdateAction or ExecuteAction closes the dialog.
-        /// Clearing such a member leaves it open.
+        /// Clearing such a member, or a change with no member, leaves it open.
         /// </summary>
         private void chgSrv_ComponentChanged(object sender, ComponentChangedEventArgs e) {
+            if (e.Member == null) return;
             if (e.Member.DisplayName == "UpdateAction"
                 || e.Member.DisplayName == "ExecuteAction") {
                 if (e.NewValue == null)

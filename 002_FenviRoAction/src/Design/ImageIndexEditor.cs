@@ -86,6 +86,9 @@ namespace FenviRo.Action.Design
 					index=-1;
 				}
 			}
+			// A list copied for display is the editor's own.
+			if (ctrl.SmallImageList != il) ctrl.SmallImageList.Dispose();
+			ctrl.Dispose();
 
 			return index;
 		}
