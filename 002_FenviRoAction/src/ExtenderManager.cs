@@ -24,8 +24,6 @@ namespace FenviRo.Action
 
         internal static ActionExtender GetActionExtender(object extendee)
         {
-            if (_Manager == null) _Manager = new ExtenderManager();
-
 			// Lookup is by exact runtime type, so subclasses of Button and the others get no
 			// extender unless registered.
 			Object extender=ActionExtenders [extendee.GetType() ];

@@ -83,7 +83,7 @@ namespace FenviRo.Action
             if (btn.Owner == null || Action.ActionList == null) return;
             // The command list's image list is given only to strips that have none, so ImageIndex
             // refers to the right images.
-            if (btn.Owner.ImageList == null && Action.ActionList != null)
+            if (btn.Owner.ImageList == null)
                 btn.Owner.ImageList = Action.ActionList.ImageList;
             // Removing before adding keeps one subscription when several buttons on one strip
             // bind, or binding repeats.

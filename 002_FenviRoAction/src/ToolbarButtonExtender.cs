@@ -75,7 +75,7 @@ namespace FenviRo.Action
 			// Without a parent toolbar, or a list holding the action, there is nothing to hook;
 			// EndInit retries once the button has been added to one and the action to its list.
 			if (btn.Parent ==null || Action.ActionList ==null) return;
-			if (btn.Parent.ImageList ==null && Action.ActionList !=null) 
+			if (btn.Parent.ImageList ==null) 
 				btn.Parent.ImageList =Action.ActionList.ImageList ;
 
 			// Removing before adding keeps one handler per toolbar however many of its buttons are
