@@ -29,7 +29,7 @@ namespace FenviRo.Action
         /// </summary>
         protected bool IsEnabled()
         {
-            return !(_Source == null);
+            return _Source != null;
         }
 
         public override bool UpdateTarget()

@@ -42,12 +42,7 @@ namespace FenviRo.Action
 			if (frm.IsMdiContainer && frm.ActiveMdiChild != null)
 				frm = frm.ActiveMdiChild;
 
-			if (frm.ActiveControl == null)
-				return null;
-			else if (frm.ActiveControl is TextBoxBase == false)
-				return null;
-			else 
-				return frm.ActiveControl as TextBoxBase;
+			return frm.ActiveControl as TextBoxBase;
 		}
 	}
 }

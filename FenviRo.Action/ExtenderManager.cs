@@ -26,11 +26,7 @@ namespace FenviRo.Action
         {
 			// Lookup is by exact runtime type, so subclasses of Button and the others get no
 			// extender unless registered.
-			Object extender=ActionExtenders [extendee.GetType() ];
-
-			if (extender ==null) return null;
-
-			return extender as ActionExtender;
+			return ActionExtenders [extendee.GetType() ] as ActionExtender;
 		}
 
 		public static void RegisterExtender(System.Type ctrlType,ActionExtender extender)

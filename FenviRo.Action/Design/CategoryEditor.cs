@@ -29,9 +29,7 @@ namespace FenviRo.Action.Design
 
 			// Context.Instance is expected to be an Action belonging to an ActionList; another
 			// instance type leaves MyAction null.
-			System.ComponentModel.Component instance=(Component) context.Instance;
-		
-			Action MyAction=instance as Action;
+			Action MyAction=context.Instance as Action;
 
 			ActionList myActionList=MyAction.ActionList ;
 

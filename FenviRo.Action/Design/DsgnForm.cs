@@ -304,8 +304,7 @@ namespace FenviRo.Action.Design {
         private void NewStdAction() {
             StdActionForm dlg = new StdActionForm();
             if (dlg.ShowDialog() == DialogResult.OK) {
-                Type actType = dlg.ActionType;
-                Action act = NewActionType(true, actType);
+                NewActionType(true, dlg.ActionType);
                 RefreshActions();
             }
             dlg.Dispose();
@@ -323,9 +322,9 @@ namespace FenviRo.Action.Design {
         /// selected on the left is applied.
         /// </summary>
         private Action NewActionType(bool DefaultCategory, Type ActionType) {
-            INameCreationService nameService = (INameCreationService)((IServiceProvider)this.ActionList.Site).GetService(typeof(INameCreationService));
+            INameCreationService nameService = (INameCreationService)this.ActionList.Site.GetService(typeof(INameCreationService));
 
-            IDesignerHost host = (IDesignerHost)((IServiceProvider)this.ActionList.Site).GetService(typeof(IDesignerHost));
+            IDesignerHost host = (IDesignerHost)this.ActionList.Site.GetService(typeof(IDesignerHost));
             string name = nameService.CreateName(this.ActionList.Container, ActionType);
             Action act = (Action)host.CreateComponent(ActionType, name);
             act.Caption = name;
@@ -339,7 +338,7 @@ namespace FenviRo.Action.Design {
             Action act = lbAction.SelectedItem as Action;
             lbAction.Items.Remove(act);
             this.ActionList.Actions.Remove(act);
-            IDesignerHost host = (IDesignerHost)((IServiceProvider)this.ActionList.Site).GetService(typeof(IDesignerHost));
+            IDesignerHost host = (IDesignerHost)this.ActionList.Site.GetService(typeof(IDesignerHost));
             host.DestroyComponent(act);
         }
 
@@ -360,7 +359,7 @@ namespace FenviRo.Action.Design {
         /// while the dialog is open.
         /// </summary>
         private void DsgnForm_Load(object sender, System.EventArgs e) {
-            IComponentChangeService chgSrv = (IComponentChangeService)((IServiceProvider)this.ActionList.Site).GetService(typeof(IComponentChangeService));
+            IComponentChangeService chgSrv = (IComponentChangeService)this.ActionList.Site.GetService(typeof(IComponentChangeService));
             chgSrv.ComponentRename += new ComponentRenameEventHandler(chgSrv_ComponentRename);
             chgSrv.ComponentChanged += new ComponentChangedEventHandler(chgSrv_ComponentChanged);
             RefreshActions();
@@ -455,19 +454,19 @@ namespace FenviRo.Action.Design {
         }
 
         private bool CanDeleteAction() {
-            return (lbAction.SelectedIndex != -1) ? true : false;
+            return lbAction.SelectedIndex != -1;
         }
 
         private bool CanUpAction() {
-            return (lbAction.SelectedIndex > 0) ? true : false;
+            return lbAction.SelectedIndex > 0;
         }
 
         /// <summary>
         /// True only when an item is selected and it is not the last one shown.
         /// </summary>
         private bool CanDownAction() {
-            return (lbAction.SelectedIndex > -1 &&
-                lbAction.SelectedIndex < lbAction.Items.Count - 1) ? true : false;
+            return lbAction.SelectedIndex > -1 &&
+                lbAction.SelectedIndex < lbAction.Items.Count - 1;
 
         }
 
@@ -512,7 +511,7 @@ namespace FenviRo.Action.Design {
         }
 
         private void DsgnForm_Closing(object sender, CancelEventArgs e) {
-            IComponentChangeService chgSrv = (IComponentChangeService)((IServiceProvider)this.ActionList.Site).GetService(typeof(IComponentChangeService));
+            IComponentChangeService chgSrv = (IComponentChangeService)this.ActionList.Site.GetService(typeof(IComponentChangeService));
             chgSrv.ComponentChanged -= new ComponentChangedEventHandler(chgSrv_ComponentChanged);
             chgSrv.ComponentRename -= new ComponentRenameEventHandler(chgSrv_ComponentRename);
         }

@@ -34,7 +34,7 @@ namespace FenviRo.Action.Design
 				string s=(string) value;
 
 				// Empty text and "[none]" both mean no image.
-				if (value ==null || s.Length ==0 || s=="[none]" )
+				if (s.Length ==0 || s=="[none]" )
 					return -1;
 
 				try

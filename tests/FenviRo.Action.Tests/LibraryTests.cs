@@ -44,10 +44,10 @@ namespace FenviRo.Action.Tests
 				ToolStrip.Items.Add(ToolStripButton);
 				MenuStrip.Items.Add(ToolStripMenuItem);
 				Form.Controls.AddRange(new Control[] { Button, ToolBar, ToolStrip, MenuStrip });
-				((System.ComponentModel.ISupportInitialize)List).BeginInit();
+				List.BeginInit();
 				List.Actions.Add(action);
 				foreach (System.ComponentModel.Component c in Targets) List.SetAction(c, action);
-				((System.ComponentModel.ISupportInitialize)List).EndInit();
+				List.EndInit();
 				Form.Show();
 			}
 
@@ -119,7 +119,7 @@ namespace FenviRo.Action.Tests
 
 				ToolStripMenuItem loose = new ToolStripMenuItem();
 				s.List.SetAction(loose, action);
-				((System.ComponentModel.ISupportInitialize)s.List).EndInit();
+				s.List.EndInit();
 				Assert.Equal("Later", loose.Text);
 			}
 			finally { s.Close(); }
@@ -170,7 +170,7 @@ namespace FenviRo.Action.Tests
 				s.List.SetAction(other, late);
 				s.List.SetAction(otherBar, late);
 				s.List.Actions.Add(late);
-				((System.ComponentModel.ISupportInitialize)s.List).EndInit();
+				s.List.EndInit();
 				s.List.SetAction(other, null);
 				s.List.SetAction(otherBar, null);
 				s.ClickToolBarButtons();
@@ -187,7 +187,7 @@ namespace FenviRo.Action.Tests
 			try
 			{
 				foreach (System.ComponentModel.Component c in s.Targets) s.List.SetAction(c, action);
-				((System.ComponentModel.ISupportInitialize)s.List).EndInit();
+				s.List.EndInit();
 				s.Button.PerformClick();
 				s.MenuItem.PerformClick();
 				s.ClickToolBarButtons();
@@ -341,7 +341,7 @@ namespace FenviRo.Action.Tests
 			list.ImageList = images;
 			list.SetAction(item, action);
 			list.ImageList = null;
-			((System.ComponentModel.ISupportInitialize)list).EndInit();
+			list.EndInit();
 			Assert.False(item.OwnerDraw);
 			list.Dispose();
 		}
