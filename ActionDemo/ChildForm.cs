@@ -16,17 +16,17 @@ namespace ActionDemo
 		private FenviRo.Action.ActionList alActions;
 		private FenviRo.Action.Action actShowMsg;
 		private System.Windows.Forms.RichTextBox rtbText;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnClear;
+		private System.Windows.Forms.Button btnCopy;
 		private FenviRo.Action.EditClearAction editClearAction1;
 		private FenviRo.Action.EditCopyAction editCopyAction1;
 		private FenviRo.Action.EditCutAction editCutAction1;
 		private FenviRo.Action.EditPasteAction editPasteAction1;
 		private FenviRo.Action.EditSelectAllAction editSelectAllAction1;
 		private FenviRo.Action.EditUndoAction editUndoAction1;
-		private System.Windows.Forms.Button button3;
-		private System.Windows.Forms.Button button4;
-		private System.Windows.Forms.Button button6;
+		private System.Windows.Forms.Button btnCut;
+		private System.Windows.Forms.Button btnPaste;
+		private System.Windows.Forms.Button btnUndo;
 		private System.ComponentModel.Container components = null;
 
 		public ChildForm()
@@ -61,17 +61,17 @@ namespace ActionDemo
 			this.alActions = new FenviRo.Action.ActionList();
 			this.actShowMsg = new FenviRo.Action.Action();
 			this.rtbText = new System.Windows.Forms.RichTextBox();
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
+			this.btnClear = new System.Windows.Forms.Button();
+			this.btnCopy = new System.Windows.Forms.Button();
 			this.editClearAction1 = new FenviRo.Action.EditClearAction();
 			this.editCopyAction1 = new FenviRo.Action.EditCopyAction();
 			this.editCutAction1 = new FenviRo.Action.EditCutAction();
 			this.editPasteAction1 = new FenviRo.Action.EditPasteAction();
 			this.editSelectAllAction1 = new FenviRo.Action.EditSelectAllAction();
 			this.editUndoAction1 = new FenviRo.Action.EditUndoAction();
-			this.button3 = new System.Windows.Forms.Button();
-			this.button4 = new System.Windows.Forms.Button();
-			this.button6 = new System.Windows.Forms.Button();
+			this.btnCut = new System.Windows.Forms.Button();
+			this.btnPaste = new System.Windows.Forms.Button();
+			this.btnUndo = new System.Windows.Forms.Button();
 			this.plTop.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.alActions)).BeginInit();
 			this.SuspendLayout();
@@ -79,11 +79,11 @@ namespace ActionDemo
 			// plTop
 			// 
 			this.plTop.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.plTop.Controls.Add(this.button6);
-			this.plTop.Controls.Add(this.button4);
-			this.plTop.Controls.Add(this.button3);
-			this.plTop.Controls.Add(this.button2);
-			this.plTop.Controls.Add(this.button1);
+			this.plTop.Controls.Add(this.btnUndo);
+			this.plTop.Controls.Add(this.btnPaste);
+			this.plTop.Controls.Add(this.btnCut);
+			this.plTop.Controls.Add(this.btnCopy);
+			this.plTop.Controls.Add(this.btnClear);
 			this.plTop.Controls.Add(this.btnShow);
 			this.plTop.Dock = System.Windows.Forms.DockStyle.Top;
 			this.plTop.Location = new System.Drawing.Point(0, 0);
@@ -126,23 +126,23 @@ namespace ActionDemo
 			this.rtbText.TabIndex = 2;
 			this.rtbText.Text = "";
 			// 
-			// button1
+			// btnClear
 			// 
-			this.alActions.SetAction(this.button1, this.editClearAction1);
-			this.button1.Location = new System.Drawing.Point(119, 14);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(93, 27);
-			this.button1.TabIndex = 1;
-			this.button1.Text = "Clear";
+			this.alActions.SetAction(this.btnClear, this.editClearAction1);
+			this.btnClear.Location = new System.Drawing.Point(119, 14);
+			this.btnClear.Name = "btnClear";
+			this.btnClear.Size = new System.Drawing.Size(93, 27);
+			this.btnClear.TabIndex = 1;
+			this.btnClear.Text = "Clear";
 			// 
-			// button2
+			// btnCopy
 			// 
-			this.alActions.SetAction(this.button2, this.editCopyAction1);
-			this.button2.Location = new System.Drawing.Point(225, 14);
-			this.button2.Name = "button2";
-			this.button2.Size = new System.Drawing.Size(93, 27);
-			this.button2.TabIndex = 2;
-			this.button2.Text = "Copy";
+			this.alActions.SetAction(this.btnCopy, this.editCopyAction1);
+			this.btnCopy.Location = new System.Drawing.Point(225, 14);
+			this.btnCopy.Name = "btnCopy";
+			this.btnCopy.Size = new System.Drawing.Size(93, 27);
+			this.btnCopy.TabIndex = 2;
+			this.btnCopy.Text = "Copy";
 			// 
 			// editClearAction1
 			// 
@@ -185,32 +185,32 @@ namespace ActionDemo
 			this.editUndoAction1.ShortCut = System.Windows.Forms.Shortcut.CtrlZ;
 			this.editUndoAction1.TextBox = this.rtbText;
 			// 
-			// button3
+			// btnCut
 			// 
-			this.alActions.SetAction(this.button3, this.editCutAction1);
-			this.button3.Location = new System.Drawing.Point(335, 14);
-			this.button3.Name = "button3";
-			this.button3.Size = new System.Drawing.Size(93, 27);
-			this.button3.TabIndex = 3;
-			this.button3.Text = "Cut";
+			this.alActions.SetAction(this.btnCut, this.editCutAction1);
+			this.btnCut.Location = new System.Drawing.Point(335, 14);
+			this.btnCut.Name = "btnCut";
+			this.btnCut.Size = new System.Drawing.Size(93, 27);
+			this.btnCut.TabIndex = 3;
+			this.btnCut.Text = "Cut";
 			// 
-			// button4
+			// btnPaste
 			// 
-			this.alActions.SetAction(this.button4, this.editPasteAction1);
-			this.button4.Location = new System.Drawing.Point(455, 14);
-			this.button4.Name = "button4";
-			this.button4.Size = new System.Drawing.Size(93, 27);
-			this.button4.TabIndex = 4;
-			this.button4.Text = "Paste";
+			this.alActions.SetAction(this.btnPaste, this.editPasteAction1);
+			this.btnPaste.Location = new System.Drawing.Point(455, 14);
+			this.btnPaste.Name = "btnPaste";
+			this.btnPaste.Size = new System.Drawing.Size(93, 27);
+			this.btnPaste.TabIndex = 4;
+			this.btnPaste.Text = "Paste";
 			// 
-			// button6
+			// btnUndo
 			// 
-			this.alActions.SetAction(this.button6, this.editUndoAction1);
-			this.button6.Location = new System.Drawing.Point(567, 14);
-			this.button6.Name = "button6";
-			this.button6.Size = new System.Drawing.Size(93, 27);
-			this.button6.TabIndex = 6;
-			this.button6.Text = "Undo";
+			this.alActions.SetAction(this.btnUndo, this.editUndoAction1);
+			this.btnUndo.Location = new System.Drawing.Point(567, 14);
+			this.btnUndo.Name = "btnUndo";
+			this.btnUndo.Size = new System.Drawing.Size(93, 27);
+			this.btnUndo.TabIndex = 6;
+			this.btnUndo.Text = "Undo";
 			// 
 			// ChildForm
 			// 

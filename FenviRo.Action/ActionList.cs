@@ -186,15 +186,15 @@ namespace FenviRo.Action
 	//******************************* ListAction *******************************
 	public class ListAction: Action
 	{
-		private ListBox _ListBox;
+		private ListBox _SourceList;
 
 		public ListAction() { Category = "List"; }
 
 		[DefaultValue(null), Category("ListBox")]
 		public ListBox SourceList
 		{
-			get { return _ListBox; }
-			set { _ListBox = value; }
+			get { return _SourceList; }
+			set { _SourceList = value; }
 		}
 
 		protected bool IsEnabled()

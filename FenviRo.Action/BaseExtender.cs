@@ -45,7 +45,7 @@ namespace FenviRo.Action
         {
         }
 
-        public virtual void SetChecked(object extendd, bool value)
+        public virtual void SetChecked(object extendee, bool value)
         {
         }
 

@@ -16,21 +16,21 @@ namespace FenviRo.Action.Design {
     internal class DsgnForm : System.Windows.Forms.Form {
         private System.Windows.Forms.Panel pnlList;
         private System.Windows.Forms.ListBox lbCategory;
-        private System.Windows.Forms.Splitter splitter1;
+        private System.Windows.Forms.Splitter splCategory;
         private System.Windows.Forms.ListBox lbAction;
         private System.Windows.Forms.ToolBarButton tbtnNewAction;
         private System.Windows.Forms.ImageList ilAction;
         private System.Windows.Forms.ToolBarButton tbtnExit;
         private System.Windows.Forms.ToolBar tbAction;
         private DsgnPropertyGrid pgAction;
-        private System.Windows.Forms.ToolBarButton toolBarButton1;
+        private System.Windows.Forms.ToolBarButton tbtnSeparator1;
         private System.Windows.Forms.ToolBarButton tbtnDelete;
         private System.Windows.Forms.Timer timerUpdate;
         private System.Windows.Forms.ToolBarButton tbtnStdAction;
         private System.Windows.Forms.ToolBarButton tbtnUp;
         private System.Windows.Forms.ToolBarButton tbtnDown;
-        private System.Windows.Forms.ToolBarButton tbtn1;
-        private System.Windows.Forms.Splitter spl1;
+        private System.Windows.Forms.ToolBarButton tbtnSeparator2;
+        private System.Windows.Forms.Splitter splList;
         private System.ComponentModel.IContainer components;
 
         private ActionList _ActionList;
@@ -53,28 +53,28 @@ namespace FenviRo.Action.Design {
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(DsgnForm));
             pnlList = new System.Windows.Forms.Panel();
             lbAction = new System.Windows.Forms.ListBox();
-            splitter1 = new System.Windows.Forms.Splitter();
+            splCategory = new System.Windows.Forms.Splitter();
             lbCategory = new System.Windows.Forms.ListBox();
             tbAction = new System.Windows.Forms.ToolBar();
             tbtnNewAction = new System.Windows.Forms.ToolBarButton();
             tbtnStdAction = new System.Windows.Forms.ToolBarButton();
             tbtnDelete = new System.Windows.Forms.ToolBarButton();
-            toolBarButton1 = new System.Windows.Forms.ToolBarButton();
+            tbtnSeparator1 = new System.Windows.Forms.ToolBarButton();
             tbtnUp = new System.Windows.Forms.ToolBarButton();
             tbtnDown = new System.Windows.Forms.ToolBarButton();
-            tbtn1 = new System.Windows.Forms.ToolBarButton();
+            tbtnSeparator2 = new System.Windows.Forms.ToolBarButton();
             tbtnExit = new System.Windows.Forms.ToolBarButton();
             ilAction = new System.Windows.Forms.ImageList(components);
             pgAction = new DsgnPropertyGrid(components);
             timerUpdate = new System.Windows.Forms.Timer(components);
-            spl1 = new System.Windows.Forms.Splitter();
+            splList = new System.Windows.Forms.Splitter();
             pnlList.SuspendLayout();
             SuspendLayout();
             // 
             // pnlList
             // 
             pnlList.Controls.Add(this.lbAction);
-            pnlList.Controls.Add(this.splitter1);
+            pnlList.Controls.Add(this.splCategory);
             pnlList.Controls.Add(this.lbCategory);
             pnlList.Controls.Add(this.tbAction);
             pnlList.Dock = System.Windows.Forms.DockStyle.Top;
@@ -93,13 +93,13 @@ namespace FenviRo.Action.Design {
             lbAction.TabIndex = 3;
             lbAction.SelectedIndexChanged += new System.EventHandler(this.lbAction_SelectedIndexChanged);
             // 
-            // splitter1
+            // splCategory
             // 
-            splitter1.Location = new System.Drawing.Point(160, 28);
-            splitter1.Name = "splitter1";
-            splitter1.Size = new System.Drawing.Size(3, 172);
-            splitter1.TabIndex = 2;
-            splitter1.TabStop = false;
+            splCategory.Location = new System.Drawing.Point(160, 28);
+            splCategory.Name = "splCategory";
+            splCategory.Size = new System.Drawing.Size(3, 172);
+            splCategory.TabIndex = 2;
+            splCategory.TabStop = false;
             // 
             // lbCategory
             // 
@@ -117,10 +117,10 @@ namespace FenviRo.Action.Design {
             this.tbtnNewAction,
             this.tbtnStdAction,
             this.tbtnDelete,
-            this.toolBarButton1,
+            this.tbtnSeparator1,
             this.tbtnUp,
             this.tbtnDown,
-            this.tbtn1,
+            this.tbtnSeparator2,
             this.tbtnExit});
             tbAction.DropDownArrows = true;
             tbAction.ImageList = this.ilAction;
@@ -146,9 +146,9 @@ namespace FenviRo.Action.Design {
             tbtnDelete.ImageIndex = 2;
             tbtnDelete.ToolTipText = "Delete";
             // 
-            // toolBarButton1
+            // tbtnSeparator1
             // 
-            toolBarButton1.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
+            tbtnSeparator1.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
             // 
             // tbtnUp
             // 
@@ -160,9 +160,9 @@ namespace FenviRo.Action.Design {
             tbtnDown.ImageIndex = 5;
             tbtnDown.ToolTipText = "Down";
             // 
-            // tbtn1
+            // tbtnSeparator2
             // 
-            tbtn1.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
+            tbtnSeparator2.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
             // 
             // tbtnExit
             // 
@@ -197,21 +197,21 @@ namespace FenviRo.Action.Design {
             timerUpdate.Interval = 200;
             timerUpdate.Tick += new System.EventHandler(this.timerUpdate_Tick);
             // 
-            // spl1
+            // splList
             // 
-            spl1.Dock = System.Windows.Forms.DockStyle.Top;
-            spl1.Location = new System.Drawing.Point(0, 200);
-            spl1.Name = "spl1";
-            spl1.Size = new System.Drawing.Size(576, 3);
-            spl1.TabIndex = 2;
-            spl1.TabStop = false;
+            splList.Dock = System.Windows.Forms.DockStyle.Top;
+            splList.Location = new System.Drawing.Point(0, 200);
+            splList.Name = "splList";
+            splList.Size = new System.Drawing.Size(576, 3);
+            splList.TabIndex = 2;
+            splList.TabStop = false;
             // 
             // DsgnForm
             // 
             AutoScaleBaseSize = new System.Drawing.Size(6, 14);
             ClientSize = new System.Drawing.Size(576, 533);
             ControlBox = false;
-            Controls.Add(this.spl1);
+            Controls.Add(this.splList);
             Controls.Add(this.pgAction);
             Controls.Add(this.pnlList);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;

@@ -10,7 +10,7 @@ namespace FenviRo.Action.Design {
     /// </summary>
     internal class StdActionForm : System.Windows.Forms.Form {
         private System.Windows.Forms.TreeView tvAction;
-        private System.Windows.Forms.Label lbl1;
+        private System.Windows.Forms.Label lblActions;
         private System.Windows.Forms.Button btnOk;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Timer timerUpdate;
@@ -32,7 +32,7 @@ namespace FenviRo.Action.Design {
         private void InitializeComponent() {
             components = new System.ComponentModel.Container();
             tvAction = new System.Windows.Forms.TreeView();
-            lbl1 = new System.Windows.Forms.Label();
+            lblActions = new System.Windows.Forms.Label();
             btnOk = new System.Windows.Forms.Button();
             btnCancel = new System.Windows.Forms.Button();
             timerUpdate = new System.Windows.Forms.Timer(components);
@@ -48,13 +48,13 @@ namespace FenviRo.Action.Design {
             tvAction.TabIndex = 0;
             tvAction.DoubleClick += new System.EventHandler(this.tvAction_DoubleClick);
             // 
-            // lbl1
+            // lblActions
             // 
-            lbl1.Location = new System.Drawing.Point(16, 16);
-            lbl1.Name = "lbl1";
-            lbl1.Size = new System.Drawing.Size(248, 16);
-            lbl1.TabIndex = 1;
-            lbl1.Text = "Available Standard Actions";
+            lblActions.Location = new System.Drawing.Point(16, 16);
+            lblActions.Name = "lblActions";
+            lblActions.Size = new System.Drawing.Size(248, 16);
+            lblActions.TabIndex = 1;
+            lblActions.Text = "Available Standard Actions";
             // 
             // btnOk
             // 
@@ -89,7 +89,7 @@ namespace FenviRo.Action.Design {
             ControlBox = false;
             Controls.Add(this.btnCancel);
             Controls.Add(this.btnOk);
-            Controls.Add(this.lbl1);
+            Controls.Add(this.lblActions);
             Controls.Add(this.tvAction);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             MaximizeBox = false;

@@ -60,8 +60,8 @@ namespace FenviRo.Action.Tests
 		{
 			RunDemo((child, text) =>
 			{
-				Button clear = Ui.Find<Button>(child, "button1"), copy = Ui.Find<Button>(child, "button2");
-				Button cut = Ui.Find<Button>(child, "button3"), paste = Ui.Find<Button>(child, "button4"), undo = Ui.Find<Button>(child, "button6");
+				Button clear = Ui.Find<Button>(child, "btnClear"), copy = Ui.Find<Button>(child, "btnCopy");
+				Button cut = Ui.Find<Button>(child, "btnCut"), paste = Ui.Find<Button>(child, "btnPaste"), undo = Ui.Find<Button>(child, "btnUndo");
 				Assert.Equal(new[] { "Clear", "Copy", "Cut", "Paste", "Undo" }, new[] { clear.Text, copy.Text, cut.Text, paste.Text, undo.Text });
 				Clipboard.Clear();
 				Ui.Disabled(copy);

@@ -21,7 +21,7 @@ namespace FenviRo.Action.Tests
 			public override bool UpdateTarget() { return Allowed; }
 		}
 
-		class Strip
+		class BoundControls
 		{
 			public Form Form = new Form();
 			public ActionList List = new ActionList();
@@ -34,7 +34,7 @@ namespace FenviRo.Action.Tests
 			public MenuStrip MenuStrip = new MenuStrip();
 			public ToolStripMenuItem ToolStripMenuItem = new ToolStripMenuItem();
 
-			public Strip(Action action)
+			public BoundControls(Action action)
 			{
 				List.ImageList = new ImageList();
 				List.ImageList.Images.Add(new Bitmap(16, 16));
@@ -82,7 +82,7 @@ namespace FenviRo.Action.Tests
 			action.Checked = true;
 			action.ImageIndex = 1;
 			action.ShowToolBarButtonCaption = true;
-			Strip s = new Strip(action);
+			BoundControls s = new BoundControls(action);
 			try
 			{
 				Assert.Equal(new[] { "Go", "Go", "Go", "Go", "Go" }, new[] { s.Button.Text, s.MenuItem.Text, s.ToolBarButton.Text, s.ToolStripButton.Text, s.ToolStripMenuItem.Text });
@@ -130,7 +130,7 @@ namespace FenviRo.Action.Tests
 		{
 			Action action = new Action();
 			action.Caption = "Go";
-			Strip s = new Strip(action);
+			BoundControls s = new BoundControls(action);
 			try
 			{
 				Assert.Equal("", s.ToolBarButton.Text);
@@ -143,7 +143,7 @@ namespace FenviRo.Action.Tests
 		public void AClickOnAnyBoundControlExecutesTheAction()
 		{
 			Counting action = new Counting();
-			Strip s = new Strip(action);
+			BoundControls s = new BoundControls(action);
 			try
 			{
 				s.Button.PerformClick();
@@ -183,7 +183,7 @@ namespace FenviRo.Action.Tests
 		public void RebindingDoesNotRunTheActionTwice()
 		{
 			Counting action = new Counting();
-			Strip s = new Strip(action);
+			BoundControls s = new BoundControls(action);
 			try
 			{
 				foreach (System.ComponentModel.Component c in s.Targets) s.List.SetAction(c, action);
@@ -203,7 +203,7 @@ namespace FenviRo.Action.Tests
 			Action byEvent = new Action();
 			bool allowed = false;
 			byEvent.UpdateAction += delegate (object sender, EventArgs e) { ((Action)sender).Enabled = allowed; };
-			Strip s = new Strip(byTarget);
+			BoundControls s = new BoundControls(byTarget);
 			Button other = new Button();
 			s.Form.Controls.Add(other);
 			s.List.Actions.Add(byEvent);
@@ -230,7 +230,7 @@ namespace FenviRo.Action.Tests
 		{
 			Action action = new Action();
 			action.Enabled = false;
-			Strip s = new Strip(action);
+			BoundControls s = new BoundControls(action);
 			try
 			{
 				Ui.Pump(400);
