@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.ComponentModel.Design;
-using FenviRo.Action.Design;
 
 namespace FenviRo.Action
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.ComponentModel.Design;
-using FenviRo.Action.Design;
 
 namespace FenviRo.Action
 {
@@ -13,18 +11,18 @@ namespace FenviRo.Action
     {
         public override void SetCaption(object extendee, string value)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.Text = value;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.Text = value;
         }
         public override void SetEnabled(object extendee, bool value)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.Enabled = value;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.Enabled = value;
         }
         public override void SetVisible(object extendee, bool value)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.Visible = value;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.Visible = value;
         }
         /// <summary>
         /// Leaves ShortcutKeys alone; the shortcut is applied only when binding.
@@ -34,18 +32,18 @@ namespace FenviRo.Action
         }
         public override void SetShowShortcut(object extendee, bool value)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.ShowShortcutKeys = value;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.ShowShortcutKeys = value;
         }
         public override void SetChecked(object extendee, bool value)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.Checked = value;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.Checked = value;
         }
         public override void SetImageIndex(object extendee, int ImageIndex)
         {
-            ToolStripMenuItem btn = (ToolStripMenuItem)extendee;
-            btn.ImageIndex = ImageIndex;
+            ToolStripMenuItem item = (ToolStripMenuItem)extendee;
+            item.ImageIndex = ImageIndex;
         }
         public override void BindTarget(object target, Action Action)
         {
